@@ -45,8 +45,7 @@ namespace CydaLin
             myEditor.ID = this.ID + "_editorPart";
             arEditorParts.Add(myEditor);
 
-            EditorPartCollection all = new EditorPartCollection(arEditorParts);
-            return all;
+            return new EditorPartCollection(arEditorParts);
         }
 
         protected override void OnPreRender(EventArgs e)
