@@ -6,7 +6,7 @@ using System.Web.UI.WebControls.WebParts;
 using CydaLin;
 using Xunit;
 
-public class JobTests
+public class SolsaLixTests
 {
     // The part as a host page runs it: PreRender, then its contents rendered
     class HostedPart : SolsaLix
