@@ -43,12 +43,20 @@ public class SolsaLixTests
         Assert.Equal(day, PictureNo(part.View(), "http://localhost/pictures/", 200));
     }
 
+    // Runs in a site of its own: under Mono, once System.Web starts (an editor part with an ID
+    // rendered), a process reads no more appSettings from its config file
+    static AppDomain InSite(string configurationFile, CrossAppDomainDelegate run)
+    {
+        AppDomainSetup setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = configurationFile };
+        AppDomain site = AppDomain.CreateDomain(configurationFile, null, setup);
+        site.DoCallBack(run);
+        return site;
+    }
+
     [Fact]
     public void DefaultPathWithoutSetting()
     {
-        AppDomainSetup setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = "none.config" };
-        AppDomain site = AppDomain.CreateDomain("site without the setting", null, setup);
-        site.DoCallBack(() => AppDomain.CurrentDomain.SetData("html", new HostedPart().View()));
+        AppDomain site = InSite("none.config", () => AppDomain.CurrentDomain.SetData("html", new HostedPart().View()));
         PictureNo((string)site.GetData("html"), "http://images.example/art/vg/", 320);
     }
 
@@ -65,13 +73,18 @@ public class SolsaLixTests
     [Fact]
     public void EditorPartWithNotice()
     {
-        HostedPart part = new HostedPart { ID = "art" };
-        EditorPart editor = Assert.IsType<MyEditor>(Assert.Single(part.EditorParts()));
-        Assert.Equal("art_editorPart", editor.ID);
-        StringWriter html = new StringWriter();
-        editor.RenderControl(new HtmlTextWriter(html));
-        Assert.Contains("VENDOR AG</a>", html.ToString());
-        Assert.Contains("Version 1.0.1", html.ToString());
-        Assert.True(editor.ApplyChanges());
+        AppDomain site = InSite("Tests.dll.config", () =>
+        {
+            HostedPart part = new HostedPart { ID = "art" };
+            EditorPartCollection editors = part.EditorParts();
+            EditorPart editor = editors[0];
+            StringWriter html = new StringWriter();
+            editor.RenderControl(new HtmlTextWriter(html));
+            AppDomain.CurrentDomain.SetData("editor", editors.Count + " " + editor.GetType().Name + " " + editor.ID + " " + editor.ApplyChanges());
+            AppDomain.CurrentDomain.SetData("html", html.ToString());
+        });
+        Assert.Equal("1 MyEditor art_editorPart True", site.GetData("editor"));
+        Assert.Contains("VENDOR AG</a>", (string)site.GetData("html"));
+        Assert.Contains("Version 1.0.1", (string)site.GetData("html"));
     }
 }
